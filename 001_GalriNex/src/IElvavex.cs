@@ -171,4 +171,13 @@ namespace GalriNex {
 		bool QRInfo(int oper, string data);
 		bool ReadQRExt();
 	}
+
+	/// <summary>
+	/// GalriNex class events interface. The class raises no events, so it has no members.
+	/// </summary>
+	[ComVisible(true), Description("GalriNex class events interface")]
+	[Guid("6657E72E-481C-4279-9669-B1482FA5E53F")]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+	public interface ElvavexEvents {
+	}
 }
