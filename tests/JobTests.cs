@@ -47,6 +47,8 @@ namespace GalriNex.Tests
             Assert.Equal("AB;", Received(e));
             Assert.True(e.SetCommentsPar(5));
             Assert.Equal("05;", Received(e));
+            Assert.True(e.ProgRegParams(9600, 3, 26, 255, 10, 11, 32));
+            Assert.Equal("9600;3;1A;FF;A;B;32;", Received(e));
             Assert.True(e.ProgRegParamsNew(9600, 3, 0x0312, 32));
             Assert.Equal("9600;3;1203;00;00;00;32;", Received(e));
             Assert.True(e.ProgRegParamsNew(9600, 3, 0x1A, 32));
@@ -116,13 +118,19 @@ namespace GalriNex.Tests
         }
 
         [Fact]
-        public void ReportsReachTheRegister()
+        public void ReportsReachTheRegisterAndGiveItsResult()
         {
             Elvavex e = Connected();
+            Assert.Equal(0, e.PrintDayReport(1));
+            Assert.Equal("1;", Received(e));
             Assert.True(e.PrintPeriodicReportByDate("01.12.26", "14.12.26", 1));
             Assert.Equal("01.12.26;14.12.26;1;", Received(e));
             Assert.True(e.PrintAdditionalReport(2));
             Assert.Equal("2;0;0;", Received(e));
+
+            Elvavex silent = new Elvavex();
+            Assert.True(silent.LanConnect("127.0.0.1", Register.Misbehaving(null)));
+            Assert.Equal(-1, silent.PrintDayReport(1));
         }
 
         [Fact]
@@ -133,6 +141,15 @@ namespace GalriNex.Tests
             Assert.Equal("1;0;Дякуємо;", Received(e));
             Assert.True(e.Beep(2));
             Assert.Equal("2;", Received(e));
+        }
+
+        [Fact]
+        public void SetPasswordGoesInFrontOfEveryFrame()
+        {
+            Elvavex e = Connected();
+            Assert.True(e.SetPassword("123456"));
+            Assert.True(e.Beep(1));
+            Assert.Equal("0000;123456;1;", e.ReadOutPars());
         }
     }
 }

@@ -41,8 +41,8 @@ namespace GalriNex
         private typeConnect tCon; 
 
         /// <summary>
-        /// The password is fixed at "000000" and is placed in front of the parameters of every
-        /// frame. The encoding throws on characters that have no windows-1251 mapping.
+        /// The password is "000000" until SetPassword changes it, and is placed in front of the
+        /// parameters of every frame. The encoding throws on characters that have no windows-1251 mapping.
         /// </summary>
         public Elvavex()
         {
@@ -509,6 +509,7 @@ namespace GalriNex
 
         public bool SetPassword(string password)
         {
+            this.Password = password;
             return true;
         }
 
@@ -683,6 +684,9 @@ namespace GalriNex
             com = com + com1;
             com = com + ";";
 
+            com = com + widthart.ToString() + ";";
+
+            this.sendCmdRes = this.SendCmd(0x27, com);
             if (this.sendCmdRes != 0)
                 return (false);
             return (true);
@@ -1172,11 +1176,11 @@ namespace GalriNex
             return (true);
         }
         /// <summary>
-        /// Always returns 0 whatever the outcome. The result of the command can be read through
-        /// GetIOerr.
+        /// Returns the command's result: 0 on success, otherwise the negative error that GetIOerr
+        /// also gives.
         /// </summary>
         public int PrintDayReport(int typerep) //0xA1 запрос Х отчета
-        { this.sendCmdRes = this.SendCmd(0xA1, typerep.ToString() + ";"); return 0; }
+        { this.sendCmdRes = this.SendCmd(0xA1, typerep.ToString() + ";"); return this.sendCmdRes; }
         public bool PrintPeriodicReportByDate(string data1, string data2, int repsize)   //0xA2 запрос перидического отчета по датам
         {
             this.sendCmdRes = this.SendCmd(0xA2, data1 + ";" + data2 + ";" + repsize.ToString() + ";");
