@@ -78,7 +78,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
 	const char *eol, *send, *value = def ? def : "", *end = value + strlen(value);
 	const char *line = text ? find(text, section, key, &eol, &send) : NULL;
 	if (line) {
-		value = memchr(line, '=', eol - line) + 1;
+		value = (const char *)memchr(line, '=', eol - line) + 1;
 		end = eol;
 		while (value < end && isspace((unsigned char)*value))
 			value++;

@@ -22,7 +22,7 @@ int ioctl(int fd, unsigned long request, ...)
 	if (!real_ioctl)
 		real_ioctl = (int (*)(int, unsigned long, ...))dlsym(RTLD_NEXT, "ioctl");
 	int result = real_ioctl(fd, request, arg);
-	if (result == 0 || errno != ENOTTY)
+	if (result != -1 || errno != ENOTTY)
 		return result;
 	switch (request) {
 	case TIOCMGET: *(int *)arg = lines; return 0;
