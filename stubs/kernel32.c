@@ -29,13 +29,19 @@ static char *load(const char *file, char *path, size_t size)
 	return text;
 }
 
+/* Moves *a and *b inside the blanks around the text between them. */
+static void trim(const char **a, const char **b)
+{
+	while (*a < *b && isspace((unsigned char)**a))
+		(*a)++;
+	while (*b > *a && isspace((unsigned char)(*b)[-1]))
+		(*b)--;
+}
+
 /* Whether a..b, without its outer blanks, is name. */
 static int same(const char *a, const char *b, const char *name)
 {
-	while (a < b && isspace((unsigned char)*a))
-		a++;
-	while (b > a && isspace((unsigned char)b[-1]))
-		b--;
+	trim(&a, &b);
 	return (size_t)(b - a) == strlen(name) && strncasecmp(a, name, b - a) == 0;
 }
 
@@ -80,10 +86,7 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
 	if (line) {
 		value = (const char *)memchr(line, '=', eol - line) + 1;
 		end = eol;
-		while (value < end && isspace((unsigned char)*value))
-			value++;
-		while (end > value && isspace((unsigned char)end[-1]))
-			end--;
+		trim(&value, &end);
 	}
 	int n = 0;
 	if (size > 0) {

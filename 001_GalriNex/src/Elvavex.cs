@@ -42,7 +42,8 @@ namespace GalriNex
 
         /// <summary>
         /// The password is "000000" until SetPassword changes it, and is placed in front of the
-        /// parameters of every frame. The encoding throws on characters that have no windows-1251 mapping.
+        /// parameters of every frame. The encoding throws on characters that have no windows-1251
+        /// mapping.
         /// </summary>
         public Elvavex()
         {
