@@ -1,5 +1,8 @@
+using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using TestGalriNex;
 using Xunit;
@@ -56,9 +59,16 @@ namespace GalriNex.Tests
             using (Register r = new Register())
             {
                 int lanConnect;
+                Size size;
+                Point location;
                 using (Form1 form = new Form1())
                 {
                     form.Show();
+                    // The window system raises ResizeEnd when a drag of the window's edge ends.
+                    form.Size = new Size(900, 480);
+                    typeof(Form).GetMethod("OnResizeEnd", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+                    size = form.Size;
+                    location = form.Location;
                     Assert.Equal("Test Elvavex", form.Text);
                     Assert.StartsWith("GalriNex for UART", Run(form, 0, "GetLibraryInfo()"));
                     Assert.Equal("True", Run(form, 1, "LanConnect(String,Int32)", "127.0.0.1", r.Port));
@@ -68,11 +78,13 @@ namespace GalriNex.Tests
                 }
                 string text = File.ReadAllText(ini);
                 Assert.Equal("[Run1]\nCurrentMethod=" + lanConnect + "\nLanConnect.pAddress=127.0.0.1\nLanConnect.pPort=" + r.Port + "\n", Section(text, "Run1"));
-                Assert.Equal("[Settings]\nAssemblyName=GalriNex.dll\nTypeName=GalriNex.Elvavex\nCount=4\nInterval=3\n", Section(text, "Settings"));
+                Assert.Equal("[Settings]\nAssemblyName=GalriNex.dll\nTypeName=GalriNex.Elvavex\nCount=4\nInterval=3\nSize.Width=" + size.Width + "\nSize.Height=" + size.Height
+                    + "\nLocation.X=" + location.X + "\nLocation.Y=" + location.Y + "\n", Section(text, "Settings"));
 
                 using (Form1 again = new Form1())
                 {
                     again.Show();
+                    Assert.Equal(size, again.Size);
                     Assert.Equal("LanConnect(String,Int32)", Methods(again, 1).SelectedItem);
                     Assert.Equal("127.0.0.1", Panel(again, 1, 1).Controls.OfType<TextBox>().Single().Text);
                     Assert.Equal(r.Port, (int)Panel(again, 1, 1).Controls.OfType<NumericUpDown>().Single().Value);
