@@ -45,6 +45,8 @@ namespace GalriNex.Tests
             Elvavex e = new Elvavex();
             Assert.False(e.LanConnect("not an address", 4000));
             Assert.False(e.LanConnect("127.0.0.1", Register.FreePort()));
+            Assert.False(e.GetDateTime());
+            Assert.Equal(-1, e.GetIOerr());
             Assert.False(e.OpenPort("/nonexistent/ttyS9", 9600));
         }
 

@@ -89,6 +89,8 @@ namespace GalriNex.Tests
             Assert.Equal("1;", Received(e));
             Assert.True(e.Payment(0, "29.45"));
             Assert.Equal("0;29.45;", Received(e));
+            Assert.True(e.QRInfo(2, "t=20261214"));
+            Assert.Equal("2;t=20261214;", Received(e));
             Assert.True(e.CloseReceipt(1));
             Assert.Equal("1;", Received(e));
         }

@@ -85,6 +85,10 @@ namespace GalriNex
             catch (Exception e)
             {
                 e.ToString();
+                // LanDisConnect closes only a connected socket, so one whose connect failed is
+                // closed here.
+                if (this.sender != null)
+                    this.sender.Close();
                 result = false;
             }
             return result;
@@ -398,8 +402,8 @@ namespace GalriNex
         /// Sends one command and parses the reply into dataErr, RetItem, numout and the six status
         /// bytes in ds. Returns 0 on success; otherwise the same negative value also stored in
         /// IOerr: -4 when writing throws, -7 on an encoding failure, -5 when reading throws, -1 on
-        /// timeout, -9 for a reply starting with byte 21, and -100 minus the length for a reply
-        /// shorter than 17 bytes.
+        /// timeout or when nothing is connected, -9 for a reply starting with byte 21, and -100
+        /// minus the length for a reply shorter than 17 bytes.
         /// </summary>
         public int SendCmd(int cmd, string param)
         {
@@ -424,7 +428,7 @@ namespace GalriNex
                 this.IOerr = -4;
                 return this.IOerr;
             }
-            if (num <= 0)
+            if (num < 0)
             {
                 this.IOerr = num;
                 return this.IOerr;
@@ -1437,7 +1441,7 @@ namespace GalriNex
         }
         public bool QRInfo(int oper, string data)     // 0xE5 запись данных в кюар код
         {
-            this.sendCmdRes = this.SendCmd(0xE5, data + ";");
+            this.sendCmdRes = this.SendCmd(0xE5, oper.ToString() + ";" + data + ";");
             if (this.sendCmdRes != 0)
                 return (false);
             return (true);
