@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -13,8 +14,23 @@ namespace GalriNex.Tests
     /// TestGalriNex's window, as Program.Main opens it, under Xvfb; its ini goes through the
     /// kernel32 stand-in beside the running program.
     /// </summary>
-    public class Form1Tests
+    public class Form1Tests : IDisposable
     {
+        readonly string ini = Path.ChangeExtension(Application.ExecutablePath, ".ini");
+
+        public Form1Tests()
+        {
+            File.Delete(ini);
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Elvavex).Assembly.Location));
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(ini);
+        }
+
         static Control Panel(Form form, int column, int part)
         {
             // Each column adds its methods, parameters, fields and result panels in that order.
@@ -26,7 +42,7 @@ namespace GalriNex.Tests
             return Panel(form, column, 0).Controls.OfType<ComboBox>().Single();
         }
 
-        static string Run(Form form, int column, string method, params object[] args)
+        static Button Fill(Form form, int column, string method, params object[] args)
         {
             ComboBox c = Methods(form, column);
             c.SelectedIndex = c.Items.IndexOf(method);
@@ -34,12 +50,35 @@ namespace GalriNex.Tests
             for (int i = 0; i < args.Length; i++)
             {
                 if (inputs[i] is NumericUpDown)
-                    ((NumericUpDown)inputs[i]).Value = (int)args[i];
+                    ((NumericUpDown)inputs[i]).Value = Convert.ToDecimal(args[i]);
                 else
                     inputs[i].Text = (string)args[i];
             }
-            Panel(form, column, 0).Controls.OfType<Button>().Single().PerformClick();
+            return Panel(form, column, 0).Controls.OfType<Button>().Single();
+        }
+
+        static string Run(Form form, int column, string method, params object[] args)
+        {
+            Fill(form, column, method, args).PerformClick();
             return Panel(form, column, 3).Controls.OfType<TextBox>().Single().Text;
+        }
+
+        /// <summary>
+        /// Runs a call that fails, closes the one message box it shows from a timer that ticks in
+        /// the box's own loop, and tells whether the column's run button is enabled again.
+        /// </summary>
+        static bool Refused(Form form, int column, string method, params object[] args)
+        {
+            int boxes = 0;
+            using (Timer t = new Timer { Interval = 100 })
+            {
+                t.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToArray()) { boxes++; box.Close(); } };
+                t.Start();
+                Button b = Fill(form, column, method, args);
+                b.PerformClick();
+                Assert.Equal(1, boxes);
+                return b.Enabled;
+            }
         }
 
         static string Section(string ini, string name)
@@ -51,11 +90,6 @@ namespace GalriNex.Tests
         [Fact]
         public void ColumnsRunCallsAndTheIniKeepsThem()
         {
-            string ini = Path.ChangeExtension(Application.ExecutablePath, ".ini");
-            File.Delete(ini);
-            Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Elvavex).Assembly.Location));
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
             using (Register r = new Register())
             {
                 int lanConnect;
@@ -90,7 +124,61 @@ namespace GalriNex.Tests
                     Assert.Equal(r.Port, (int)Panel(again, 1, 1).Controls.OfType<NumericUpDown>().Single().Value);
                 }
             }
-            File.Delete(ini);
+        }
+
+        /// <summary>
+        /// A type for the TypeName setting, with parameters that Elvavex's methods don't have.
+        /// </summary>
+        public class Probe
+        {
+            public string Say(string text = null) { return text; }
+            public double Take(double d) { return d; }
+        }
+
+        [Fact]
+        public void AFailedRunSaysWhyAndTheColumnRunsAgain()
+        {
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Assert.True(Refused(form, 0, "ReadStatBytes(Int32)", 6));
+                Assert.True(Refused(form, 0, "ReadStatBytes(Int32)", 1.5m));
+                Assert.Equal("0", Run(form, 0, "ReadStatBytes(Int32)", 5));
+            }
+            File.WriteAllText(ini, "[Settings]\nAssemblyName=" + typeof(Probe).Assembly.Location + "\nTypeName=" + typeof(Probe).FullName + "\n");
+            using (Form1 form = new Form1())
+            {
+                form.Show();
+                Assert.Equal("Say(String)", Methods(form, 0).SelectedItem);
+                Assert.Equal("", Panel(form, 0, 1).Controls.OfType<TextBox>().Single().Text);
+                Assert.True(Refused(form, 1, "Take(Double)", "1.5"));
+            }
+        }
+
+        /// <summary>
+        /// TestGalriNex started on a type that the library lacks, or that has no parameterless
+        /// constructor, shows why and waits in that message; it does not fail on its own.
+        /// </summary>
+        [Fact]
+        public void ATypeItCannotMakeIsShown()
+        {
+            Process[] runs = new[] { "GalriNex.Elvavexx", "GalriNex.IElvavex" }.Select(type =>
+            {
+                string exe = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName, "TestGalriNex.exe");
+                File.Copy(typeof(Form1).Assembly.Location, exe);
+                File.WriteAllText(Path.ChangeExtension(exe, ".ini"), "[Settings]\nTypeName=" + type + "\n");
+                return Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, RedirectStandardError = true });
+            }).ToArray();
+            System.Threading.Thread.Sleep(5000);
+            foreach (Process p in runs)
+            {
+                bool ended = p.HasExited;
+                if (!ended)
+                    p.Kill();
+                p.WaitForExit();
+                Directory.Delete(Path.GetDirectoryName(p.StartInfo.Arguments.Trim('"')), true);
+                Assert.False(ended, p.StandardError.ReadToEnd());
+            }
         }
     }
 }

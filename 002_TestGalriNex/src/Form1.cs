@@ -104,6 +104,10 @@ namespace TestGalriNex
             }
             public void Form_Resize(object sender, EventArgs e)
             {
+                // On Windows a minimized window reports an off-screen location and a tiny size, so
+                // nothing is saved then; restoring it changes the state again and saves the bounds.
+                if (form.WindowState == FormWindowState.Minimized)
+                    return;
                 ini.IniWriteValue("Settings", "Size.Width", form.Size.Width.ToString());
                 ini.IniWriteValue("Settings", "Size.Height", form.Size.Height.ToString());
                 ini.IniWriteValue("Settings", "Location.X", form.Location.X.ToString());
@@ -134,20 +138,23 @@ namespace TestGalriNex
 
                     if (objAssembly != null)
                         objType =
-                            objAssembly.GetType(TypeName, false, true);
+                            objAssembly.GetType(TypeName, true, true);
 
                     if (objType != null)
                     {
                         ConstructorInfo ci =
                             //объявляем конструктор конкретного типа
                             objType.GetConstructor(System.Type.EmptyTypes);
+                        if (ci == null)
+                            throw new MissingMethodException(objType.FullName, ".ctor");
                         objClassObject = ci.Invoke(new object[] { });
                     }
                 }
-                catch (System.IO.FileNotFoundException ex)
+                catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException || ex is MissingMethodException)
                 {
                     MessageBox.Show(ex.Message);
-                    // Only a missing file ends the program, and it exits with code 0.
+                    // A missing file, type or parameterless constructor ends the program, and it
+                    // exits with code 0.
                     Environment.Exit(0);
                 }
 
@@ -300,8 +307,8 @@ namespace TestGalriNex
                     {
                         TextBox tb = new TextBox();
                         // When no default is declared, DefaultValue is DBNull, whose text is
-                        // empty.
-                        tb.Text = ini.IniReadValue(section, key, pi.DefaultValue.ToString());
+                        // empty, as is that of a null default.
+                        tb.Text = ini.IniReadValue(section, key, Convert.ToString(pi.DefaultValue));
                         tb.Left = Left;
                         Left = Left + interval + tb.Width;
                         tb.Top = Top;
@@ -314,7 +321,9 @@ namespace TestGalriNex
                         NumericUpDown tb = new NumericUpDown();
                         tb.Minimum = int.MinValue;
                         tb.Maximum = int.MaxValue;
-                        tb.Value = int.Parse(ini.IniReadValue(section, key, tb.Text));
+                        // An overload with a String parameter of the same name may have saved text
+                        // under this key; that text gives 0.
+                        tb.Value = int.TryParse(ini.IniReadValue(section, key, tb.Text), out int value) ? value : 0;
                         tb.Left = Left;
                         Left = Left + interval + tb.Width;
                         tb.Top = Top;
@@ -338,7 +347,7 @@ namespace TestGalriNex
                     else
                     {
                         TextBox tb = new TextBox();
-                        tb.Text = ini.IniReadValue(section, key, pi.DefaultValue.ToString());
+                        tb.Text = ini.IniReadValue(section, key, Convert.ToString(pi.DefaultValue));
                         tb.Left = Left;
                         Left = Left + interval + tb.Width;
                         tb.Top = Top;
@@ -467,6 +476,7 @@ namespace TestGalriNex
                             default:
                                 {
                                     MessageBox.Show("Неизвесный тип параметра: " + pi.ParameterType.Name.ToString());
+                                    b.Enabled = true;
                                     return;
                                 }
                         }
@@ -476,11 +486,22 @@ namespace TestGalriNex
                     {
                         // The number shown is the zero-based position of the argument.
                         MessageBox.Show("Неверно указан (" + i.ToString() + ") аргумент функции");
+                        b.Enabled = true;
                         return;
                     }
                 }
                 // The call runs on the UI thread, so the window does not repaint until it returns.
-                Object ob = MethodInfoArr[CurrentMethod].Invoke(objClassObject, objValueParam);
+                Object ob;
+                try
+                {
+                    ob = MethodInfoArr[CurrentMethod].Invoke(objClassObject, objValueParam);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    MessageBox.Show("Ошибка выполнения функции: " + ex.InnerException.Message);
+                    b.Enabled = true;
+                    return;
+                }
                 Thread.Sleep(500);
                 panelResult.Controls.Clear();
                 int Top, Left;
@@ -571,6 +592,8 @@ namespace TestGalriNex
                 b.Top = Top;
                 Top = Top + b.Height + interval * 2;
                 b.Click += new EventHandler(b_Click);
+                // With no method listed there is nothing to run.
+                b.Enabled = c.Items.Count > 0;
                 panelMethods.Controls.Add(b);
             }
 
