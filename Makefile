@@ -1,6 +1,6 @@
 # make build: both parts, the stand-in register and the C stand-ins; make test: the tests;
 # make start: TestGalriNex against the stand-in register, at 127.0.0.1:PORT and on the pty TTY.
-APP = 002_TestGalriNex/bin/Debug/net48
+APP = TestGalriNex/bin/Debug/net48
 MODEMLINES = $(CURDIR)/stubs/bin/modemlines.so
 PORT = 5025
 TTY = /tmp/galrinex-tty
