@@ -227,17 +227,17 @@ namespace GalriNex
             }
 
             string CRC = Sum.ToString("X");
-            byte[] d2 = StrToByteArray(CRC);
-            byte[] d2_1 = new byte[] { 0x30, 0x30, 0x30, 0x30 };
+            byte[] digits = StrToByteArray(CRC);
+            byte[] checksum = new byte[] { 0x30, 0x30, 0x30, 0x30 };
             // k is the first slot to fill, so a short digit string lands in the rightmost slots.
-            int k = d2_1.Length - d2.Length;
-            foreach (byte temp in d2)
+            int k = checksum.Length - digits.Length;
+            foreach (byte temp in digits)
             {
-                d2_1[k] = (byte)(d2_1[k] + temp);
+                checksum[k] = (byte)(checksum[k] + temp);
                 k = k + 1;
             }
 
-            return d2_1;
+            return checksum;
         }
         /// <summary>
         /// Builds one frame and sends it: 0x01, then the body (length byte, message number, command
@@ -320,40 +320,40 @@ namespace GalriNex
         /// </summary>
         private int recvResponseLan(ref byte[] buffer)
         {
-            int num = 0;
+            int count = 0;
             // The deadline is measured in ticks: 5,000,000 ticks of 100 ns is 0.5 s without data.
-            long num2 = DateTime.Now.Ticks;
-            byte b = 21;
-            byte b2 = 22;
+            long start = DateTime.Now.Ticks;
+            byte nak = 21;
+            byte syn = 22;
             while (true)
             {
                 if (sender.Available > 0)
                 {
                     buffer = new byte[sender.Available];
-                    num = sender.Receive(buffer);
-                    if (num > 0)
+                    count = sender.Receive(buffer);
+                    if (count > 0)
                     {
                         // A first byte of 21 sets -9 and, since 21 is not 22, also ends the loop.
-                        if (buffer[0] == b)
+                        if (buffer[0] == nak)
                         {
-                            num = -9;
+                            count = -9;
                         }
                         // A reply starting with 22 is not treated as the answer: the timer
                         // restarts and the wait goes on for another 0.5 s.
-                        if (buffer[0] != b2)
+                        if (buffer[0] != syn)
                         {
                             break;
                         }
-                        num2 = DateTime.Now.Ticks;
+                        start = DateTime.Now.Ticks;
                         continue;
                     }
                 }
-                if (DateTime.Now.Ticks - num2 > 5000000L)
+                if (DateTime.Now.Ticks - start > 5000000L)
                 {
                     break;
                 }
             }
-            return num;
+            return count;
         }
 
 
@@ -364,38 +364,38 @@ namespace GalriNex
         /// </summary>
         private int recvResponseSerial(ref byte[] buffer)
         {
-            int num = 0;
-            long num2 = DateTime.Now.Ticks;
-            byte b = 21;
-            byte b2 = 22;
+            int count = 0;
+            long start = DateTime.Now.Ticks;
+            byte nak = 21;
+            byte syn = 22;
             while (true)
             {
-                num = serialPort.BytesToRead;
-                if (num > 0)
+                count = serialPort.BytesToRead;
+                if (count > 0)
                 {
-                    buffer = new byte[num];
-                    num = serialPort.Read(buffer, 0, num);
-                    if (buffer[0] == b)
+                    buffer = new byte[count];
+                    count = serialPort.Read(buffer, 0, count);
+                    if (buffer[0] == nak)
                     {
-                        num = -9;
+                        count = -9;
                     }
-                    if (num != 1 || buffer[0] != b2)
+                    if (count != 1 || buffer[0] != syn)
                     {
                         break;
                     }
-                    num2 = DateTime.Now.Ticks;
+                    start = DateTime.Now.Ticks;
                     continue;
                 }
-                if (DateTime.Now.Ticks - num2 > 5000000L)
+                if (DateTime.Now.Ticks - start > 5000000L)
                 {
                     break;
                 }
-                if (num == 0)
+                if (count == 0)
                 {
                     Thread.Sleep(50);
                 }
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -418,19 +418,19 @@ namespace GalriNex
             // and StringToByteArray then turns them back into one byte.
             string comands = cmd.ToString("X2");
             byte[] buffer = new byte[1];
-            int num = 0;
+            int count = 0;
             try
             {
-                num = this.write(comands, param);
+                count = this.write(comands, param);
             }
             catch
             {
                 this.IOerr = -4;
                 return this.IOerr;
             }
-            if (num < 0)
+            if (count < 0)
             {
-                this.IOerr = num;
+                this.IOerr = count;
                 return this.IOerr;
             }
             try
@@ -443,18 +443,18 @@ namespace GalriNex
                         // waits only once.
                         for (int i = 0; i < 2; i++)
                         {
-                            num = this.recvResponseSerial(ref buffer);
-                            if (num != 0)
+                            count = this.recvResponseSerial(ref buffer);
+                            if (count != 0)
                             {
                                 break;
                             }
                         }
                         break;
                     case typeConnect.LAN_CONNECT:
-                        num = this.recvResponseLan(ref buffer);
+                        count = this.recvResponseLan(ref buffer);
                         break;
                     default:
-                        num = 0;
+                        count = 0;
                         break;
                 }
             }
@@ -464,29 +464,27 @@ namespace GalriNex
                 this.IOerr = -5;
                 return this.IOerr;
             }
-            if (num == 0)
+            if (count == 0)
             {
-                num = -1;
+                count = -1;
             }
-            if (num <= 0)
+            if (count <= 0)
             {
-                this.IOerr = num;
-                if (num == -9)
+                this.IOerr = count;
+                if (count == -9)
                     this.dataErr = "FFFF";
                 return this.IOerr;
             }
-            int num2 = 0;
-            int num3 = num;
             // 17 is the smallest reply: 4 header bytes plus 13 trailer bytes with no data between
             // them. Example: a 10-byte reply yields IOerr -110.
-            if (num3 < 17)
+            if (count < 17)
             {
-                this.IOerr = -num3 - 100;
+                this.IOerr = -count - 100;
                 return this.IOerr;
             }
             // The data text starts after the 0x01, length, message-number and command bytes
             // (offset 4) and ends 13 bytes before the end of the reply.
-            this.data = this.enc.GetString(buffer, num2 + 4, num3 - 4 - 13 - num2);
+            this.data = this.enc.GetString(buffer, 4, count - 4 - 13);
             this.dataxd = this.data;
             // The first ';'-separated field is the device's error code. The rest are shifted down
             // one slot so RetItem[0] is the first returned value. Example: "0000;12;AB" gives
@@ -505,7 +503,7 @@ namespace GalriNex
             // the 13-byte trailer.
             for (int i = 0; i < 6; i++)
             {
-                this.ds[i] = buffer[num3 - 12 + num2 + i];
+                this.ds[i] = buffer[count - 12 + i];
             }
             this.IOerr = 0;
 
@@ -770,27 +768,27 @@ namespace GalriNex
         /// </summary>
         public bool WritePayment(int nump, string Name, Boolean EnblSale, Boolean EnblRet, Boolean EnblRest, Boolean EnblTerm)
         {
-            int taxParam = 0;
+            int flags = 0;
             if (EnblSale)
-                taxParam |= 0x01;
+                flags |= 0x01;
             if (EnblRet)
-                taxParam |= 0x02;
+                flags |= 0x02;
             if (EnblRest)
-                taxParam |= 0x80;
+                flags |= 0x80;
 
-            string sTaxParam = taxParam.ToString("X");
+            string sFlags = flags.ToString("X");
             // The field is always at least two digits, so no flags set are sent as "00".
-            switch (sTaxParam.Length)
+            switch (sFlags.Length)
             {
                 case 0:
-                    sTaxParam = "00";
+                    sFlags = "00";
                     break;
                 case 1:
-                    sTaxParam = "0" + sTaxParam;
+                    sFlags = "0" + sFlags;
                     break;
             }
 
-            this.sendCmdRes = this.SendCmd(0x2D, nump.ToString() + ";" + sTaxParam + ";" + Name + ";");
+            this.sendCmdRes = this.SendCmd(0x2D, nump.ToString() + ";" + sFlags + ";" + Name + ";");
             if (this.sendCmdRes != 0)
                 return (false);
             return (true);
