@@ -53,7 +53,7 @@ namespace TestGalriNex
                 // Values longer than the 255-character buffer come back truncated. The default is
                 // returned when the section or key is absent.
                 StringBuilder temp = new StringBuilder(255);
-                int i = GetPrivateProfileString(section, key, def, temp, 255, this.path);
+                GetPrivateProfileString(section, key, def, temp, 255, this.path);
                 return temp.ToString();
             }
         }
